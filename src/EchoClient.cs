@@ -100,7 +100,7 @@ public class EchoClient
         }
     }
 
-    public static void ViewEvent(string counterName, Dictionary<string, string> labels)
+    public static void ViewEvent(string counterName, Dictionary<string, string> labels = null)
     {
         if (Settings.shareStats)
         {

@@ -260,7 +260,7 @@ public class EndlessLevelManager{
 	}
 	
 	
-	public GameObject GenerateNextSection(GameObject prevSection, bool updatePosition = true){
+	public GameObject GenerateNextSection(GameObject prevSection = null, bool updatePosition = true){
 		
 		GameObject nextSection = null;
 		if(!prevSection){

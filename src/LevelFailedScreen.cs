@@ -1,5 +1,5 @@
 /*
- * Runs the failure screen shown after a run ends, picking Clock or Endless layout from
+ * Runs the failure screen shown after a run ends, picking Levels or Endless layout from
  * Game.inst.mode. Show resets the count-up state, wires the buttons into AutoCycle, reports
  * analytics, schedules the counters and sounds, and for Endless checks for a new best distance.
  * Update then eases the shown values toward the real score and distance each frame. In Endless
@@ -35,7 +35,7 @@ public class LevelFailedScreen : ScreenBase {
 
 	void Update ()
 	{
-		if (Game.inst.mode == Game.GameMode.Clock)
+		if (Game.inst.mode == Game.GameMode.Levels)
 		{
 			if (updateScore)
 			{
@@ -122,7 +122,7 @@ public class LevelFailedScreen : ScreenBase {
 		AutoCycle.inst.AddItem (gameObject.FindChild ("TryAgainBtn").GetComponent<Button> ());
 		AutoCycle.inst.AddItem (gameObject.FindChild ("MainMenuBtn").GetComponent<Button> ());
 
-		if (Game.inst.mode == Game.GameMode.Clock)
+		if (Game.inst.mode == Game.GameMode.Levels)
 		{
 			scoreText = gameObject.FindChild ("ScoreText").GetComponent<Text> ();
 		}

@@ -1,5 +1,5 @@
 /*
- * Drives the in-play HUD. For Clock mode it shows a progress bar with a moving marker and five
+ * Drives the in-play HUD. For Levels mode it shows a progress bar with a moving marker and five
  * life icons, and for Endless mode it shows a distance label. Awake caches the child objects and
  * registers the first instance as inst. The endless label refreshes every frame. Score, progress
  * and lives refresh on Start, on enable and then about once per second from a coroutine.
@@ -57,7 +57,7 @@ public class LivesAndDistance : MonoBehaviour {
 	
 	void Update()
 	{
-		if (Game.inst.mode != Game.GameMode.Clock)
+		if (Game.inst.mode != Game.GameMode.Levels)
 		{
 			UpdateDistanceEndless ();
 		}
@@ -80,7 +80,7 @@ public class LivesAndDistance : MonoBehaviour {
 		// fresh loop.
 		StartCoroutine (TriggerUpdatePerSecond());
 		
-		if (Game.inst.mode == Game.GameMode.Clock)
+		if (Game.inst.mode == Game.GameMode.Levels)
 		{
 			distanceLevel.SetActive (true);
 			livesLevel.SetActive(true);
@@ -116,7 +116,7 @@ public class LivesAndDistance : MonoBehaviour {
 	{
 		if (Game.inst)
 		{
-			if (Game.inst.mode == Game.GameMode.Clock)
+			if (Game.inst.mode == Game.GameMode.Levels)
 			{
 				UpdateDistance ();
 				UpdateLives ();

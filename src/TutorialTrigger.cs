@@ -14,7 +14,7 @@ public class TutorialTrigger : UpdateableBase
 	
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (Game.inst.mode == Game.Modes.level)
+		if (Game.inst.mode == Game.GameMode.Levels)
 		{			
 			if (other.gameObject == Character.inst.gameObject)
 			{				

@@ -1,0 +1,64 @@
+// Loads the game as the player program does (Loading, then Game) and sends it the player's commands.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play
+{
+	public readonly List<string> lines = new List<string>();
+	static Process server;
+
+	public Play(string prefs = null)
+	{
+		StartConfigServer();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs ?? Path.GetTempFileName());
+		if (prefs == null) File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
+		Settings.autoCycle = Settings.audioTrigger = Settings.mute = false;
+		Engine.output = lines.Add;
+		Engine.Reset();
+		Scenes.Register();
+		Engine.LoadScene("Loading");
+	}
+
+	// Past the splash to the start screen.
+	public static Play AtStart(string prefs = null) => new Play(prefs).Do("wait 1", "click Skip", "wait 1");
+
+	public Play Do(params string[] commands)
+	{
+		foreach (string c in commands) Commands.Run(c);
+		return this;
+	}
+
+	public GameObject Find(string name) => Commands.Find(name);
+	public bool Shown(string name) => Find(name) != null;
+	public int Count(string text) => lines.Count(l => l.Contains(text));
+	public string Tree(string name = null) { Do("tree " + name); return lines.Last(); }
+	public T Get<T>(string name) where T : class => Find(name)?.GetComponent<T>();
+
+	// The config server's replacement on a free port of 127.0.0.1, as the start command runs it.
+	static void StartConfigServer()
+	{
+		if (server != null) return;
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string dir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/config-server"));
+		server = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory {dir}") { RedirectStandardError = true, RedirectStandardOutput = true });
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+		Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:" + port);
+		for (int i = 0; i < 50; i++)
+		{
+			try { new TcpClient("127.0.0.1", port).Dispose(); return; }
+			catch (SocketException) { System.Threading.Thread.Sleep(100); }
+		}
+	}
+}
