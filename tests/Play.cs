@@ -37,11 +37,38 @@ public class Play
 		return this;
 	}
 
+	// Waits up to ten seconds, a tenth at a time, for the focus to reach a button.
+	public Play FocusOn(string name)
+	{
+		for (int i = 0; i < 100 && Selected != name; i++) Do("wait 0.1");
+		Assert.Equal(name, Selected);
+		return this;
+	}
+
 	public GameObject Find(string name) => Commands.Find(name);
 	public bool Shown(string name) => Find(name) != null;
 	public int Count(string text) => lines.Count(l => l.Contains(text));
 	public string Tree(string name = null) { Do("tree " + name); return lines.Last(); }
 	public T Get<T>(string name) where T : class => Find(name)?.GetComponent<T>();
+	public string Selected => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name;
+
+	// Level n through the loading screen, as the level select and the result screens start it.
+	public Play Level(int n)
+	{
+		ScreenNavigator.inst.gameLoadingScreen.nextLevel = n;
+		ScreenNavigator.inst.ShowScreen(ScreenNavigator.inst.gameLoadingScreen);
+		return Do("wait 2.5");
+	}
+
+	// An item where the level's art would place it: on a spawned section, with a box collider.
+	public T Place<T>(LevelBase section, float x, float y, bool trigger = false, params Type[] also) where T : Component
+	{
+		GameObject item = new GameObject(typeof(T).Name, also);
+		item.transform.SetParent(section.transform, false);
+		item.transform.localPosition = new Vector3(x, y, 0);
+		item.AddComponent<BoxCollider2D>().isTrigger = trigger;
+		return item.AddComponent<T>();
+	}
 
 	// The config server's replacement on a free port of 127.0.0.1, as the start command runs it.
 	static void StartConfigServer()
