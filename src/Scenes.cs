@@ -60,6 +60,7 @@ public static class Scenes
 		GameObject snail = Sprite("Character", null);
 		snail.AddComponent<Animator>();
 		snail.AddComponent<Rigidbody2D>().gravityScale = 5;
+		Box(snail, 0.6f, 0.4f, 0.1f, 0.3f);	// the head, switched off by the die sequence
 		Box(snail, 1, 1);
 		Character character = snail.AddComponent<Character>();
 		character.frictionMat = new PhysicsMaterial2D();

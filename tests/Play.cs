@@ -37,13 +37,14 @@ public class Play
 		return this;
 	}
 
-	// Waits up to ten seconds, a tenth at a time, for the focus to reach a button.
-	public Play FocusOn(string name)
+	// Runs game time a tenth of a second at a time until done, a minute at the most.
+	public Play Until(Func<bool> done)
 	{
-		for (int i = 0; i < 100 && Selected != name; i++) Do("wait 0.1");
-		Assert.Equal(name, Selected);
+		for (int i = 0; i < 600 && !done(); i++) Do("wait 0.1");
+		Assert.True(done());
 		return this;
 	}
+	public Play FocusOn(string name) => Until(() => Selected == name);
 
 	public GameObject Find(string name) => Commands.Find(name);
 	public bool Shown(string name) => Find(name) != null;
