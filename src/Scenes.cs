@@ -59,7 +59,9 @@ public static class Scenes
 
 		GameObject snail = Sprite("Character", null);
 		snail.AddComponent<Animator>();
-		snail.AddComponent<Rigidbody2D>().gravityScale = 5;
+		Rigidbody2D body = snail.AddComponent<Rigidbody2D>();
+		body.gravityScale = 5;
+		body.drag = 0.5f;
 		Box(snail, 0.6f, 0.4f, 0.1f, 0.3f);	// the head, switched off by the die sequence
 		Box(snail, 1, 1);
 		Character character = snail.AddComponent<Character>();

@@ -20,6 +20,7 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float mass = 1;
 		public float gravityScale = 1;
+		public float drag, angularDrag = 0.05f;
 		internal Vector2 force;
 		internal float torque;
 		internal bool sleeping;
@@ -273,8 +274,8 @@ namespace UnityEngine
 		static void Move(int bi, float step)
 		{
 			Rigidbody2D body = bodies[bi];
-			Vector2 v = body.velocity + (gravity * body.gravityScale + body.force / body.mass) * step;
-			body.angularVelocity += body.torque / body.mass * step;
+			Vector2 v = (body.velocity + (gravity * body.gravityScale + body.force / body.mass) * step) / (1 + body.drag * step);
+			body.angularVelocity = (body.angularVelocity + body.torque / body.mass * step) / (1 + body.angularDrag * step);
 			body.force = Vector2.zero;
 			body.torque = 0;
 			if (body.angularVelocity != 0) body.rotation += body.angularVelocity * step;
