@@ -19,14 +19,18 @@ public class Play
 	public Play(string prefs = null)
 	{
 		StartConfigServer();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs ?? Path.GetTempFileName());
-		if (prefs == null) File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs ?? NewPrefs());
+		// A fresh start of the app: the game's static state as it is at launch.
 		Settings.autoCycle = Settings.audioTrigger = Settings.mute = false;
+		EndlessLevelManager.inst = null;
+		GameSave.endlessDistance = 0;
 		Engine.output = lines.Add;
 		Engine.Reset();
 		Scenes.Register();
 		Engine.LoadScene("Loading");
 	}
+
+	public static string NewPrefs() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
 
 	// Past the splash to the start screen.
 	public static Play AtStart(string prefs = null) => new Play(prefs).Do("wait 1", "click Skip", "wait 1");
