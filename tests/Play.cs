@@ -14,11 +14,12 @@ using Xunit;
 public class Play
 {
 	public readonly List<string> lines = new List<string>();
-	static Process server;
+	static readonly Dictionary<string, string> servers = new Dictionary<string, string>();
 
-	public Play(string prefs = null)
+	// config: the folder the config server's replacement serves (tests/data has other configs); null, none.
+	public Play(string prefs = null, string config = "stubs/config-server")
 	{
-		StartConfigServer();
+		Environment.SetEnvironmentVariable("WWW_HOST", config == null ? "http://127.0.0.1:9" : Serve(config));
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs ?? NewPrefs());
 		// A fresh start of the app: the game's static state as it is at launch.
 		Settings.autoCycle = Settings.audioTrigger = Settings.mute = false;
@@ -34,6 +35,7 @@ public class Play
 
 	// Past the splash to the start screen.
 	public static Play AtStart(string prefs = null) => new Play(prefs).Do("wait 1", "click Skip", "wait 1");
+	public static string Root => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
 
 	public Play Do(params string[] commands)
 	{
@@ -75,22 +77,21 @@ public class Play
 		return item.AddComponent<T>();
 	}
 
-	// The config server's replacement on a free port of 127.0.0.1, as the start command runs it.
-	static void StartConfigServer()
+	// The config server's replacement (python3 -m http.server) on a free port of 127.0.0.1.
+	static string Serve(string dir)
 	{
-		if (server != null) return;
+		if (servers.TryGetValue(dir, out string host)) return host;
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		string dir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/config-server"));
-		server = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory {dir}") { RedirectStandardError = true, RedirectStandardOutput = true });
+		Process server = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory {Path.Combine(Root, dir)}") { RedirectStandardError = true, RedirectStandardOutput = true });
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
-		Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:" + port);
 		for (int i = 0; i < 50; i++)
 		{
-			try { new TcpClient("127.0.0.1", port).Dispose(); return; }
+			try { new TcpClient("127.0.0.1", port).Dispose(); break; }
 			catch (SocketException) { System.Threading.Thread.Sleep(100); }
 		}
+		return servers[dir] = "http://127.0.0.1:" + port;
 	}
 }
