@@ -165,9 +165,13 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ClosingTheParentalGateOpensNothing()
+	public void ClosingTheParentalGateOpensNothingAndTheMicrophoneListensAgain()
 	{
-		Play play = Play.AtStart().Do("click No", "wait 1", "click ContactUsBtn", "wait 1", "click GoToSyralinBtn", "wait 0.5", "click CloseBtn", "wait 1.5");
+		Play play = Play.AtStart().Do("click Yes", "wait 1", "click VoiceControlBtn", "click BackBtn", "wait 1", "click PlayBtn", "wait 1");
+		play.Do("click ContactUsBtn", "wait 1", "click GoToSyralinBtn", "wait 0.5");
+		Assert.Equal(1, play.Count("[mic] stop"));
+		play.Do("click CloseBtn", "wait 1.5");
+		Assert.Equal(2, play.Count("[mic] start"));
 		Assert.Equal(1, play.Count("[android] sendCustomEvent(app_parental_gate, close"));
 		Assert.Equal(0, play.Count("[url]"));
 		Assert.False(play.Shown("ParentalGate"));
@@ -204,19 +208,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SkippingTheComicStopsItsVoice()
+	public void SkippingTheComicRidesUpThenStartsTheLevel()
 	{
 		Play play = Play.AtStart().Do("click No", "wait 1", "click Level1Btn", "wait 0.5", "click SkipButton");
 		Assert.Equal(1, play.Count("[sound] stop intro1"));
-		Assert.True(play.Shown("GameLoadingScreen"));
-		play.Do("wait 5");
-		Assert.Equal(0, play.Count("intro1_part2"));
-	}
-
-	[Fact]
-	public void LoadingScreenRidesUpThenStartsTheLevel()
-	{
-		Play play = Play.AtStart().Do("click No", "wait 1", "click Level1Btn", "click SkipButton");
 		Assert.Equal(1, play.Count("[sound] play floorFirst"));
 		play.Do("wait 1.6");
 		Assert.Equal(1, play.Count("[sound] play ElevatorDing"));
@@ -224,7 +219,9 @@ public class MenuTests
 		play.Do("wait 1");
 		Assert.Equal(1, Game.inst.currentLevel);
 		Assert.True(Game.inst.isRunning && play.Shown("backgroundlevel1"));
-		Assert.False(play.Shown("GameLoadingScreen"));
+		Assert.False(play.Shown("GameLoadingScreen") || play.Shown("IntroComic"));
+		play.Do("wait 3");
+		Assert.Equal(0, play.Count("intro1_part2"));
 	}
 
 	[Fact]

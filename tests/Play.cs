@@ -40,6 +40,7 @@ public class Play
 	public Play Do(params string[] commands)
 	{
 		foreach (string c in commands) Commands.Run(c);
+		Assert.DoesNotContain(lines, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
 		return this;
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public static Action<string> output = Console.WriteLine;
 		public static event Action onReset;
-		public static int errors;
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -43,7 +42,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) go.destroyed = true;
 			objects.Clear(); behaviours.Clear(); invoking.Clear(); doomed.Clear(); toStart.Clear();
 			Time.Reset(); Input.Reset(); Resources.cache.Clear(); PlayerPrefs.Load();
-			fixedAccum = 0; pendingLoad = default; errors = 0;
+			fixedAccum = 0; pendingLoad = default;
 			Random.Seed(1);
 			onReset?.Invoke();
 		}
@@ -319,7 +318,6 @@ namespace UnityEngine
 
 		static void Fail(Exception e)
 		{
-			errors++;
 			Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
 		}
 	}
