@@ -265,11 +265,8 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
 
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
 		// Nothing consumes it, so it stays set
-		public void SetTrigger(string name) => parameters[name] = true;
 
 		public void Play(string stateName) => currentState = stateName;
 

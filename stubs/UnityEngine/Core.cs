@@ -20,17 +20,11 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
-		public int GetInstanceID() => base.GetHashCode();
 		public override string ToString() => name;
 
 		public static Object Instantiate(Object original) => Cloner.Instantiate(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
 		public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, t);
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.dontDestroy = true;
-		}
 
 		// Live components of type T on active objects of the scene.
 		public static T[] FindObjectsOfType<T>() where T : class
@@ -56,7 +50,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		internal bool activeSelfField = true;
 		internal bool isAsset;
-		internal bool dontDestroy;
 		public Transform transform { get; internal set; }
 		public int layer;
 		public string tag = "Untagged";
@@ -189,7 +182,6 @@ namespace UnityEngine
 				else if (isOn) Engine.TurnOff(this, false);
 			}
 		}
-		public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -211,7 +203,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() => invokes.Clear();
 		public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-		public bool IsInvoking(string methodName) => invokes.Exists(i => i.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -227,7 +218,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) => coroutines.RemoveAll(c => c.name == methodName);
 		public void StopCoroutine(Coroutine routine) => coroutines.Remove(routine);
-		public void StopAllCoroutines() => coroutines.Clear();
 	}
 
 	public class Transform : Component, IEnumerable
@@ -286,7 +276,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);

@@ -66,7 +66,6 @@ namespace UnityEngine.EventSystems
 		public void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
 		public void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
 		public void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
-		public void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
 		public void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
 
 		// Every entry with that event id, in list order.

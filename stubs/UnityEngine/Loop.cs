@@ -63,7 +63,7 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			foreach (GameObject go in objects.ToArray())
-				if (!go.dontDestroy && go.transform.parent == null) DestroyNow(go);
+				if (go.transform.parent == null) DestroyNow(go);
 			int first = objects.Count;
 			building++;
 			try { scenes[name](); }
@@ -332,7 +332,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
 	}
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -418,7 +417,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static int touchCount => current.Length;
-		public static Touch GetTouch(int index) => current[index];
 
 		// The host's side.
 		public static void SetKey(KeyCode key, bool pressed)
@@ -479,7 +477,6 @@ namespace UnityEngine
 		}
 		public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(values));
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		public static void SetString(string key, string value) { values[key] = value; Save(); }

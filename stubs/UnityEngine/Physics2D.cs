@@ -9,9 +9,6 @@ namespace UnityEngine
 	public class PhysicsMaterial2D : Object
 	{
 		public float friction = 0.4f;
-		public float bounciness;
-		public PhysicsMaterial2D() { }
-		public PhysicsMaterial2D(string name) { this.name = name; }
 	}
 
 	public class Rigidbody2D : Component
@@ -73,7 +70,6 @@ namespace UnityEngine
 			torque = 0;
 		}
 		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
 	}
 
 	public class Collider2D : Behaviour
