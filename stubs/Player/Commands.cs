@@ -94,7 +94,7 @@ public static class Commands
 		if (go.GetComponent<Text>() is Text text) sb.Append(" text=\"").Append(text.text).Append('"');
 		if (go.GetComponent<Toggle>() is Toggle toggle) sb.Append(toggle.isOn ? " on" : " off");
 		if (go.GetComponent<Button>() is Button button) sb.Append(button.interactable ? " interactable" : " not-interactable");
-		if (go.GetComponent<Image>() is Image image && image.fillAmount < 1) sb.Append(string.Format(CultureInfo.InvariantCulture, " fill={0:F2}", image.fillAmount));
+		if (go.GetComponent<Image>() is Image image) sb.Append(string.Format(CultureInfo.InvariantCulture, " fill={0:F2}", image.fillAmount));
 		if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == go) sb.Append(" [selected]");
 		sb.AppendLine();
 		foreach (Transform child in t) Write(sb, child, depth + 1);
