@@ -65,7 +65,7 @@ public class ConfigTests
 		Play play = Play.AtStart().Level(1).Do("pause", "wait 1", "resume", "click PauseBtn");
 		Assert.Contains(play.lines, l => l.StartsWith("[android] startEchoClient("));
 		Assert.Contains("[android] sendCustomEvent(game_loaded, true, {\"game_entry_point\":\"main\",\"language\":\"en-GB\"})", play.lines);
-		Assert.Contains("[android] viewEvent(cbbc.app_genius.escargot_escape.game.page, {\"language\":\"en-GB\"})", play.lines);
+		Assert.Contains("[android] viewEvent(" + Tracking.gamePage_page + ", {\"language\":\"en-GB\"})", play.lines);
 		Assert.Contains("[android] sendCustomEvent(game_level, paused, {\"game_level_name\":\"level1\",\"language\":\"en-GB\"})", play.lines);
 		string session = play.lines.Single(l => l.StartsWith("[android] sendCustomEvent(game_session_time, "));
 		Assert.InRange(double.Parse(session.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture), 0, 60);

@@ -1,5 +1,6 @@
 // Stand-in for the engine's WWW download: a real HTTP GET (5 s timeout); the environment variable
-// WWW_HOST (e.g. http://127.0.0.1:8765) replaces the URL's scheme://host[:port], path and query kept.
+// WWW_HOST (e.g. http://127.0.0.1:8765) points the request at that server: the file the URL names
+// (its last path part) and the query are asked of it.
 // A coroutine that waits on it holds the loop until the answer is in, so game time stays repeatable.
 using System;
 using System.Net.Http;
@@ -82,8 +83,9 @@ namespace UnityEngine
 			int scheme = url.IndexOf("://", StringComparison.Ordinal);
 			if (string.IsNullOrEmpty(host) || scheme < 0)
 				return url;
-			int rest = url.IndexOfAny(new[] { '/', '?', '#' }, scheme + 3);
-			return host.TrimEnd('/') + (rest < 0 ? "" : url.Substring(rest));
+			int query = url.IndexOf('?');
+			string path = query < 0 ? url : url.Substring(0, query);
+			return host.TrimEnd('/') + url.Substring(path.LastIndexOf('/'));
 		}
 
 		static async Task<Result> Fetch(string address)
