@@ -60,6 +60,8 @@ public class EndlessTests
 		Assert.Equal("0", play.Get<Text>("EndlessScoreText").text);
 		play.Until(() => play.Shown("NewBestDistance"));
 		Assert.Equal(distance + " cm", play.Get<Text>("EndlessDistanceText").text);
+		play.Do("click MainMenuBtn", "wait 1");
+		Assert.True(play.Shown("AccessibilityStart"));
 
 		play = Play.AtStart(prefs);
 		Assert.Equal(distance, GameSave.endlessDistance);
