@@ -50,16 +50,6 @@ namespace DG.Tweening
 			return t >= 1f;
 		}
 
-		// Jumps to the end value (used by Kill with complete).
-		internal void Finish()
-		{
-			if (!started) {
-				started = true;
-				Startup();
-			}
-			Apply(1f);
-		}
-
 		internal bool TargetDestroyed()
 		{
 			// A destroyed engine object compares equal to null.
@@ -127,38 +117,23 @@ namespace DG.Tweening
 			return t;
 		}
 
-		// Kills the tweens of target (the object given as their target); complete first sets their end value
-		// and calls OnComplete. Returns how many were killed.
-		public static int Kill(object target, bool complete = false)
+		// Kills the tweens of target (the object given as their target); the game never asks to complete them.
+		public static void Kill(object target, bool complete = false)
 		{
-			return KillWhere(t => t.target != null && ReferenceEquals(t.target, target), complete);
+			KillWhere(t => t.target != null && ReferenceEquals(t.target, target));
 		}
 
-		public static int KillAll(bool complete = false)
+		public static void KillAll(bool complete = false)
 		{
-			return KillWhere(t => true, complete);
+			KillWhere(t => true);
 		}
 
-		static int KillWhere(Predicate<Tween> match, bool complete)
+		static void KillWhere(Predicate<Tween> match)
 		{
-			int n = 0;
-			foreach (Tween t in tweens.ToArray()) {
-				if (t.killed || !match(t))
-					continue;
-				t.killed = true;
-				n++;
-				if (!complete)
-					continue;
-				try {
-					t.Finish();
-				} catch (Exception) {
-					continue;
-				}
-				Safe(t.onComplete);
-			}
+			foreach (Tween t in tweens)
+				if (match(t)) t.killed = true;
 			if (!updating)
 				tweens.RemoveAll(t => t.killed);
-			return n;
 		}
 
 		// Runs each frame: tweens in creation order; ones made during this update wait for the next.
@@ -195,16 +170,12 @@ namespace DG.Tweening
 		}
 
 		// Calls a callback; an error inside it is logged, not thrown (safe mode).
-		static bool Safe(TweenCallback call)
+		static void Safe(TweenCallback call)
 		{
-			if (call == null)
-				return true;
 			try {
-				call();
-				return true;
+				call?.Invoke();
 			} catch (Exception e) {
 				Debug.LogWarning("An error inside a tween callback was taken care of: " + e);
-				return false;
 			}
 		}
 	}

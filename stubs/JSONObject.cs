@@ -19,7 +19,7 @@ public class JSONObject
 		type = t;
 	}
 
-	// Adds a string field; the node becomes an object if it was not one.
+	// Adds a string field; the node becomes an object if it was not one (the only kind printed).
 	public void AddField(string name, string val)
 	{
 		type = Type.OBJECT;
@@ -31,30 +31,10 @@ public class JSONObject
 	{
 		using (MemoryStream ms = new MemoryStream()) {
 			using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping })) {
-				switch (type) {
-				case Type.OBJECT:
-					w.WriteStartObject();
-					for (int i = 0; i < keys.Count; i++)
-						w.WriteString(keys[i], values[i]);
-					w.WriteEndObject();
-					break;
-				case Type.ARRAY:
-					w.WriteStartArray();
-					w.WriteEndArray();
-					break;
-				case Type.STRING:
-					w.WriteStringValue("");
-					break;
-				case Type.NUMBER:
-					w.WriteNumberValue(0);
-					break;
-				case Type.BOOL:
-					w.WriteBooleanValue(false);
-					break;
-				default:
-					w.WriteNullValue();
-					break;
-				}
+				w.WriteStartObject();
+				for (int i = 0; i < keys.Count; i++)
+					w.WriteString(keys[i], values[i]);
+				w.WriteEndObject();
 			}
 			return Encoding.UTF8.GetString(ms.ToArray());
 		}

@@ -63,22 +63,6 @@ namespace SimpleJSON
 			}
 		}
 
-		public int AsInt
-		{
-			get {
-				double v;
-				return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? (int)v : 0;
-			}
-		}
-
-		public bool AsBool
-		{
-			get {
-				bool v;
-				return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value);
-			}
-		}
-
 		public virtual JSONArray AsArray { get { return this as JSONArray; } }
 
 		internal abstract void Write(Utf8JsonWriter w);
@@ -137,11 +121,6 @@ namespace SimpleJSON
 				JSONNode n;
 				return values.TryGetValue(aKey, out n) ? n : new JSONMissing();
 			}
-		}
-
-		public override JSONNode this[int aIndex]
-		{
-			get { return aIndex >= 0 && aIndex < keys.Count ? values[keys[aIndex]] : new JSONMissing(); }
 		}
 
 		public override int Count { get { return keys.Count; } }

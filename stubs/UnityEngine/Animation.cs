@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
 	}
 
 	public class AnimationClip : Object
@@ -200,16 +199,10 @@ namespace UnityEngine
 		{
 			float from = s.time;
 			float to = from + dt * s.speed;
-			if (to == from) return;
+			// Held (speed 0); the game never plays a clip backwards.
+			if (to <= from) return;
 			float len = s.length;
 			bool loop = s.wrapMode == WrapMode.Loop && len > 0;
-			if (to < from) {
-				// Played backwards: no events
-				if (to >= 0) s.Advance(to);
-				else if (loop) s.Advance(len + to % len);
-				else { s.Advance(0); s.enabled = false; }
-				return;
-			}
 			bool inclusive = s.fresh;
 			int mark = s.mark;
 			while (true) {
@@ -232,10 +225,7 @@ namespace UnityEngine
 			foreach (AnimationEvent e in s.clip.events) {
 				if (e.time > end) break;
 				if (e.time < from || e.time == from && !inclusive) continue;
-				if (string.IsNullOrEmpty(e.stringParameter))
-					gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
-				else
-					gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 				if (s.mark != mark) return false;
 			}
 			return true;

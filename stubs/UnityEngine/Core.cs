@@ -105,11 +105,6 @@ namespace UnityEngine
 				if (!c.destroyed && c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
 		{
 			List<T> list = new List<T>();
@@ -158,7 +153,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T[] GetComponents<T>() where T : class => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
 
@@ -191,14 +185,13 @@ namespace UnityEngine
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 		internal Dictionary<string, Action> calls = new Dictionary<string, Action>();
 
-		internal class Invocation { public string method; public float due, repeat; }
+		internal class Invocation { public string method; public float due; }
 
 		public static void print(object message) => Debug.Log(message);
 
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			invokes.Add(new Invocation { method = methodName, due = Time.time + time, repeat = repeatRate });
+			invokes.Add(new Invocation { method = methodName, due = Time.time + time });
 			Engine.invoking.Add(this);
 		}
 		public void CancelInvoke() => invokes.Clear();
@@ -211,13 +204,7 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value }));
-		}
-		public void StopCoroutine(string methodName) => coroutines.RemoveAll(c => c.name == methodName);
-		public void StopCoroutine(Coroutine routine) => coroutines.Remove(routine);
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
 	}
 
 	public class Transform : Component, IEnumerable

@@ -42,8 +42,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
@@ -58,9 +56,8 @@ namespace UnityEngine.EventSystems
 			public TriggerEvent callback = new TriggerEvent();
 		}
 
-		// The old name of the entry list; triggers is the same list.
+		// The old name of the entry list.
 		public List<Entry> delegates = new List<Entry>();
-		public List<Entry> triggers { get => delegates; set => delegates = value; }
 
 		public void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
 		public void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);

@@ -273,7 +273,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour.Invocation inv in mb.invokes.ToArray())
 				{
 					if (inv.due > Time.time + 1e-4f || !mb.invokes.Contains(inv)) continue;
-					if (inv.repeat > 0) inv.due += inv.repeat; else mb.invokes.Remove(inv);
+					mb.invokes.Remove(inv);
 					MethodInfo m = FindMethod(mb.GetType(), inv.method);
 					if (m != null) Call(mb, m, null);
 				}
@@ -323,11 +323,6 @@ namespace UnityEngine
 	}
 
 	public class YieldInstruction { }
-	public class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
@@ -345,24 +340,17 @@ namespace UnityEngine
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly string name;
-		float resumeAt;
 		object waitingFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			stack.Push(routine);
-			name = routine.GetType().Name.Split('>')[0].TrimStart('<');
 		}
-
-		internal bool done => stack.Count == 0;
 
 		internal void Step()
 		{
-			if (Time.time + 1e-4f < resumeAt) return;
 			if (waitingFor is AsyncOperation op && !op.isDone) return;
-			if (waitingFor is Coroutine co && !co.done) return;
 			waitingFor = null;
 			while (stack.Count > 0)
 			{
@@ -376,9 +364,8 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
-				else if (y is IEnumerator nested) { stack.Push(nested); if (nested is CustomYieldInstruction) return; continue; }
-				else if (y != null) waitingFor = y;
+				if (y is IEnumerator nested) { stack.Push(nested); if (nested is CustomYieldInstruction) return; continue; }
+				waitingFor = y;
 				break;
 			}
 			if (stack.Count == 0) owner.coroutines.Remove(this);
@@ -493,7 +480,6 @@ namespace UnityEngine
 			if (!cache.TryGetValue(path, out Object o)) cache[path] = o = loader?.Invoke(path);
 			return o;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -8,9 +8,6 @@ namespace UnityEngine
 	{
 		public int sortingOrder { get; set; }
 
-		Material shared;
-		bool instanced;
-
 		// Nothing is drawn, so "visible" means enabled on an active object
 		public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
 
@@ -27,30 +24,6 @@ namespace UnityEngine
 				Vector3 size = new Vector3(l.x * Math.Abs(s.x), l.y * Math.Abs(s.y), l.z * Math.Abs(s.z));
 				return new Bounds(transform.position, size);
 			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { if (shared == null) shared = new Material(); return shared; }
-			set { shared = value; instanced = false; }
-		}
-
-		// The first read gives this renderer a copy of its own, as the engine does
-		public Material material
-		{
-			get
-			{
-				if (!instanced) { shared = new Material(sharedMaterial); instanced = true; }
-				return shared;
-			}
-			set { shared = value; instanced = true; }
-		}
-
-		// A copy shares the material until it asks for its own
-		protected internal override void OnCloned()
-		{
-			base.OnCloned();
-			instanced = false;
 		}
 	}
 
@@ -106,43 +79,18 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float startWidth { get; set; } = 1;
-		public float endWidth { get; set; } = 1;
-		public float time { get; set; } = 5;
 	}
 
 	public class Material : Object
 	{
 		public Color color { get; set; } = Color.white;
-
-		public Material() { }
-
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-		}
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60;
 		public float aspect => Screen.width / (float)Screen.height;
-		public Color backgroundColor { get; set; }
 		public RenderTexture targetTexture { get; set; }
-
-		// The first enabled camera on an active object tagged MainCamera, else the first camera
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (Camera c in FindObjectsOfType<Camera>()) {
-					if (first == null) first = c;
-					if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera") return c;
-				}
-				return first;
-			}
-		}
 
 		// Draws nothing: the target texture keeps what it holds
 		public void Render()

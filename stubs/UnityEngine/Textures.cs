@@ -2,7 +2,6 @@
 // encodes PNG through BigGustave; RenderTexture is a pixel buffer that cameras draw into and
 // ReadPixels copies from.
 using System;
-using System.Collections.Generic;
 using BigGustave;
 
 namespace UnityEngine
@@ -87,48 +86,25 @@ namespace UnityEngine
 	{
 		// The drawn pixels, rows bottom to top.
 		internal readonly Color32[] buffer;
-		internal readonly int depth;
-		internal readonly RenderTextureFormat format;
-		internal readonly int antiAliasing;
-
-		static readonly List<RenderTexture> freeTemporaries = new List<RenderTexture>();
-
-		static RenderTexture()
-		{
-			Engine.onReset += () => {
-				freeTemporaries.Clear();
-				active = null;
-			};
-		}
 
 		// The target ReadPixels reads from.
 		public static RenderTexture active { get; set; }
 
-		internal RenderTexture(int width, int height, int depth, RenderTextureFormat format, int antiAliasing)
+		RenderTexture(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
-			this.format = format;
-			this.antiAliasing = antiAliasing;
 			buffer = new Color32[width * height];
 		}
 
-		// A render texture from the pool of released ones when one fits, else a new one.
+		// Nothing is pooled: a temporary is a new texture, and released, it is left to the collector.
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
 		{
-			RenderTexture t = freeTemporaries.Find(r => r.width == width && r.height == height && r.depth == depthBuffer && r.format == format && r.antiAliasing == antiAliasing);
-			if (!ReferenceEquals(t, null)) {
-				freeTemporaries.Remove(t);
-				return t;
-			}
-			return new RenderTexture(width, height, depthBuffer, format, antiAliasing);
+			return new RenderTexture(width, height);
 		}
 
 		public static void ReleaseTemporary(RenderTexture temp)
 		{
-			if (!ReferenceEquals(temp, null) && !freeTemporaries.Contains(temp))
-				freeTemporaries.Add(temp);
 		}
 
 		// The contents are not kept: cleared.

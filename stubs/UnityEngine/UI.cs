@@ -22,20 +22,11 @@ namespace UnityEngine.UI
 {
 	public class Selectable : MonoBehaviour
 	{
-		// The last selection made while no event system existed.
-		public static GameObject selected { get; private set; }
-
-		static Selectable()
-		{
-			Engine.onReset += () => selected = null;
-		}
-
 		public bool interactable { get; set; } = true;
 
 		public virtual void Select()
 		{
-			if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-			else selected = gameObject;
+			EventSystem.current?.SetSelectedGameObject(gameObject);
 		}
 	}
 
@@ -85,21 +76,9 @@ namespace UnityEngine.UI
 
 	public class Graphic : MonoBehaviour
 	{
-		Material mat;
-
 		public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform => transform as RectTransform;
-
-		// A default material is made on first use.
-		public Material material
-		{
-			get
-			{
-				if (mat == null) mat = new Material();
-				return mat;
-			}
-			set => mat = value;
-		}
+		public Material material { get; set; } = new Material();
 	}
 
 	public class Image : Graphic
