@@ -323,6 +323,7 @@ public class Game : MonoBehaviour
 	/// <param name="level">Level.</param>
 	public void GotoLevel(int level = (-1))
 	{
+		Delays.Forget(ClearAllSections);	// a level completed just before would clear this one
 
 		gameObject.FindChild("backgroundlevel1").SetActive(false);
 		gameObject.FindChild("backgroundlevel2").SetActive(false);

@@ -35,7 +35,8 @@ public class GameSave : MonoBehaviour {
 	public void UnlockLevel(int level)
 	{
 		// update save to say progress is unlocked to level
-		PlayerPrefs.SetInt("Progress", level);
+		if (level > PlayerPrefs.GetInt("Progress"))
+			PlayerPrefs.SetInt("Progress", level);
 		
 	}
 

@@ -233,12 +233,11 @@ public static class Scenes
 		nav.backButton = Btn("BackBtn", canvas.transform, () => ScreenNavigator.inst.currentScreen.Back());
 		GameObject mute = UI("MuteBtn", canvas.transform);
 		mute.AddComponent<EventTrigger>();
-		MuteButton muteButton = mute.AddComponent<MuteButton>();
-		nav.muteButton = mute.AddComponent<Button>();
-		nav.muteButton.onClick.AddListener(() => muteButton.OnPointerClick(null));
+		mute.AddComponent<MuteButton>();
+		nav.muteButton = mute.AddComponent<Button>();	// for AutoCycle; a tap reaches the EventTrigger
 		nav.autocyclePanel = Btn("AutocyclePanel", canvas.transform, null);
 		AutoCycle autoCycle = Obj("AutoCycle", canvas.transform).AddComponent<AutoCycle>();
-		autoCycle.focusRect = UI("FocusRect", canvas.transform).AddComponent<Image>();
+		autoCycle.focusRect = UI("FocusRect", nav.autocyclePanel.transform).AddComponent<Image>();
 	}
 	#endregion
 

@@ -1,6 +1,7 @@
 /*
- * A menu screen: Show activates it and fades it in, opens a new AutoCycle page and shows the back
- * and mute buttons; Hide fades it out, then deactivates it and tells the navigator.
+ * A menu screen: Show activates it and fades it in, opens a new AutoCycle page, shows the back
+ * and mute buttons and the city background, and hides the pause button and the HUD; Hide fades it
+ * out, then deactivates it and tells the navigator.
  */
 using UnityEngine;
 using DG.Tweening;
@@ -21,6 +22,9 @@ public class ScreenBase : MonoBehaviour
 		AutoCycle.inst.NewPage();
 		ScreenNavigator.inst.ShowHideBackButton(true);
 		ScreenNavigator.inst.ShowHideMuteButton(true);
+		ScreenNavigator.inst.ShowHidePauseButton(false);
+		ScreenNavigator.inst.ShowHideCityBackground(true);
+		ScreenNavigator.inst.ShowHideLivesAndDistance(false);
 	}
 
 	public virtual void Hide(bool nextScreen)

@@ -96,14 +96,15 @@ public class LevelTests
 		Play play = LevelOne().Do("click PauseBtn", "wait 0.5");
 		Vector3 snail = Character.inst.transform.position, chef = Sweeper.inst.transform.position;
 		play.Do("wait 2");
-		Assert.True(play.Shown("PauseScreen"));
+		Assert.True(play.Shown("PauseScreen") && play.Shown("CityBackground") && !play.Shown("LivesAndDistance"));
 		Assert.Equal(snail, Character.inst.transform.position);
 		Assert.Equal(chef, Sweeper.inst.transform.position);
 		play.Do("click ResumeBtn", "wait 1");
-		Assert.False(play.Shown("PauseScreen"));
+		Assert.False(play.Shown("PauseScreen") || play.Shown("CityBackground"));
+		Assert.True(play.Shown("LivesAndDistance"));
 		Assert.InRange(Character.inst.transform.position.x - snail.x, 8, 12);
 		play.Do("click PauseBtn", "wait 1", "click MainMenuBtn", "wait 1");
-		Assert.True(play.Shown("AccessibilityStart"));
+		Assert.True(play.Shown("AccessibilityStart") && play.Shown("CityBackground") && !play.Shown("LivesAndDistance"));
 		Assert.Empty(Game.inst.InstantiatedSections);
 	}
 
@@ -119,8 +120,15 @@ public class LevelTests
 		Assert.True(play.Get<Button>("NextLevlBtn") != null && !play.Shown("EndlessUnlocked"));
 		play.Do("click NextLevlBtn", "wait 2.5");
 		Assert.Equal(2, Game.inst.currentLevel);
-		play = Play.AtStart(System.Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")).Do("click No", "wait 1");
+		string prefs = System.Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
+		play = Play.AtStart(prefs).Do("click No", "wait 1");
 		Assert.True(play.Get<Button>("Level2Btn").interactable);
+		// Completing an earlier level again locks no later one.
+		System.IO.File.WriteAllText(prefs, "{\"Progress\":\"3\"}");
+		play = Play.AtStart(prefs).Level(1);
+		play.Until(() => play.Shown("LevelComplete"));
+		play = Play.AtStart(prefs).Do("click No", "wait 1");
+		Assert.True(play.Get<Button>("Level2Btn").interactable && play.Get<Button>("Level3Btn").interactable);
 	}
 
 	[Fact]
@@ -131,8 +139,16 @@ public class LevelTests
 		play.Do("click ContinueBtn", "wait 1");
 		Assert.True(play.Shown("LevelComplete") && play.Shown("EndlessUnlocked"));
 		Assert.False(play.Shown("NextLevel"));
-		play.Do("click ReplayBtn", "wait 1");
+		// A replay before the completed level is cleared away runs to its end.
+		play.Do("click ReplayBtn", "wait 3");
 		Assert.Equal(3, Game.inst.currentLevel);
 		Assert.True(Game.inst.isRunning);
+		play.Until(() => play.Shown("OutroComic"));
+		// The HUD takes the endless layout, then the levels' again.
+		play.Do("click ContinueBtn", "wait 1", "click EndlessUnlocked", "wait 3");
+		Assert.True(play.Shown("distance_endless") && !play.Shown("lives_level"));
+		Assert.EndsWith(" cm ", play.Get<Text>("DistText").text);
+		play.Do("click PauseBtn", "wait 1", "click MainMenuBtn", "wait 1").Level(1);
+		Assert.True(play.Shown("DistanceMeter") && play.Shown("lives_level/snail5") && !play.Shown("distance_endless"));
 	}
 }

@@ -67,6 +67,7 @@ public class MenuTests
 		foreach (string name in order)
 		{
 			Assert.Equal(name, play.Selected);
+			Assert.True(play.Shown("AutocyclePanel/FocusRect"));
 			play.Do("wait 1.4");
 		}
 		play.Do("wait 2.8");
@@ -74,7 +75,7 @@ public class MenuTests
 		play.Do("click AutocyclePanel", "wait 1");
 		Assert.True(play.Shown("AccessibilityStart"));
 		play.Do("click No", "wait 1");
-		Assert.False(play.Shown("AutocyclePanel"));
+		Assert.False(play.Shown("AutocyclePanel") || play.Shown("FocusRect"));
 	}
 
 	[Fact]
@@ -128,6 +129,7 @@ public class MenuTests
 		Assert.Equal(1, play.Count("[music] pause"));
 		play.Do("click PauseBtn", "wait 1", "click MuteBtn");
 		Assert.False(Settings.mute);
+		Assert.Equal(1, play.Count("[sound] volume 1"));
 		Assert.Equal(1, play.Count("[music] unpause"));
 	}
 

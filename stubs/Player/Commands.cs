@@ -63,10 +63,12 @@ public static class Commands
 		GameObject go = Find(name);
 		Button button = go?.GetComponent<Button>();
 		Toggle toggle = go?.GetComponent<Toggle>();
+		EventTrigger trigger = go?.GetComponent<EventTrigger>();
+		// A tap reaches both a Button and an EventTrigger on the same object.
 		if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
 		else if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
-		else if (go?.GetComponent<EventTrigger>() is EventTrigger t) t.OnPointerClick(Pointer());
-		else Engine.Print("[player] nothing to click: " + name);
+		else if (trigger == null) Engine.Print("[player] nothing to click: " + name);
+		if (trigger != null) trigger.OnPointerClick(Pointer());
 	}
 
 	static void Trigger(string name, Action<EventTrigger> send)
