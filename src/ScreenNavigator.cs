@@ -178,14 +178,7 @@ public class ScreenNavigator : MonoBehaviour
 	public void UpdateAutocycleSettings()
 	{
 		autocyclePanel.gameObject.SetActive(Settings.autoCycle);
-		if (Settings.autoCycle && Settings.audioTrigger)
-		{
-			AudioInputHandler.inst.Resume();
-		}
-		else
-		{
-			AudioInputHandler.inst.Pause();
-		}
+		SoundManager.inst.UpdateMicState();
 	}
 
 	public void ShowParentalGate(MonoBehaviour obj, string method, string param)

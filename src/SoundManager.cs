@@ -29,7 +29,12 @@ public class SoundManager : MonoBehaviour
 		{
 			AudioController.UnpauseMusic();
 		}
-		// The microphone listens only while voice control is on.
+		UpdateMicState();
+	}
+
+	// The microphone listens only while voice control is on.
+	public void UpdateMicState()
+	{
 		if (Settings.autoCycle && Settings.audioTrigger)
 		{
 			AudioInputHandler.inst.Resume();
