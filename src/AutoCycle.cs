@@ -67,6 +67,7 @@ public class AutoCycle : MonoBehaviour
 				bigButton.onClick.RemoveAllListeners();
 			}
 			bigButton = null;
+			currentlySelected = null;
 			ScreenNavigator.inst.autocyclePanel.gameObject.SetActive(false);
 			return;
 		}

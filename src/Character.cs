@@ -87,6 +87,7 @@ public class Character : MonoBehaviour {
 		prePausedSpeed = new Vector2();
 		transform.position = _startPos;
 		rigidbody2D.velocity = new Vector2(0f,0f);
+		collider2D.enabled = true;
 
 		inst.mode = CharacterMode.running;
 

@@ -89,7 +89,7 @@ public class ConfigLoader : MonoBehaviour
 						if(killSwArray[i]["shouldKillApp"].Value == "true")
 						{
 							ScreenNavigator.inst.Die(killSwArray[i]["messageToUser"].Value);
-							break;
+							return;
 						}
 					}
 				}

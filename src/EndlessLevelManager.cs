@@ -267,7 +267,12 @@ public class EndlessLevelManager{
 			nextSection = startSection;
 		}
 		else {
+			// A rejected pick is taken again from the same type and count
+			SectionType typeBefore = lastSectionType;
+			int featureCountBefore = featureCount;
 			while(!SectionOrderLogic(prevSection, nextSection)){
+				lastSectionType = typeBefore;
+				featureCount = featureCountBefore;
 				switch(lastSectionType){
 					case SectionType.spacer:
 					case SectionType.slowing:

@@ -57,7 +57,7 @@ public class Fist : UpdateableBase {
 			}
 		}
 		
-		if(isFistTouching){
+		if(isFistTouching && canDamage){
 			Game.inst.CharacterLoseLife(true);
 		}
 	}
@@ -111,6 +111,7 @@ public class Fist : UpdateableBase {
 	void OnCollisionEnter2D(Collision2D coll){
 
 		if(coll.gameObject == Character.inst.gameObject){
+			Delays.Forget(StopFistTouch);
 			isFistTouching = true;
 		}
 	}

@@ -248,8 +248,8 @@ public class Game : MonoBehaviour
 		}
 
 
-		// If no section is found, return section 1
-		return 1;
+		// If no section is found, return the first section
+		return 0;
 	}
 
 	/// <summary>
@@ -463,7 +463,7 @@ public class Game : MonoBehaviour
 		Character.inst.DoResume();
 		
 		if (!skipEchoEventCall)
-			EchoClient.ReportCustomEvent("continue", Tracking.gamePage_level_action, new Dictionary<string, string>{{"game_level_name", "level"+currentLevel}});
+			EchoClient.ReportCustomEvent("continue", Tracking.gamePage_level_action, new Dictionary<string, string>{{"game_level_name", mode == GameMode.Endless?"survival":"level"+currentLevel}});
 	}
 	#endregion
 	
@@ -728,10 +728,10 @@ public class Game : MonoBehaviour
 
 		if (mode == GameMode.Endless)
 		{
-			EchoClient.ReportCustomEvent("ended", Tracking.gamePage_level_action, new Dictionary<string, string>{{"game_level_name", "survival"}});
 			if (isResetting)
 				return;
 			isResetting = true;
+			EchoClient.ReportCustomEvent("ended", Tracking.gamePage_level_action, new Dictionary<string, string>{{"game_level_name", "survival"}});
 
 			if (wasChef)	// If the snail chef caught us then we do the squash animation
 			{

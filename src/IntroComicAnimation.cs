@@ -19,7 +19,7 @@ public class IntroComicAnimation : ScreenBase {
 
 	/// <summary>
 	/// This flag is set while a nextStep is pending, so Update schedules only one per step.
-	/// nextStep clears it.
+	/// nextStep clears it, and so does Hide, which cancels it.
 	/// </summary>
 	bool changing;
 
@@ -126,9 +126,10 @@ public class IntroComicAnimation : ScreenBase {
 
 	public override void Hide(bool nextScreen) {
 		// A step of 0 matches no branch in Update, and cancelling the pending nextStep stops a
-		// step from firing during the hide.
+		// step from firing during the hide; clearing changing lets the next Show poll again.
 		currentStep = 0;
 		CancelInvoke("nextStep");
+		changing = false;
 		AudioController.Stop("intro1");
 		AudioController.Stop("intro1_part2");
 		AudioController.Stop("intro2");

@@ -17,6 +17,7 @@ public class KillSwitchScreen : ScreenBase {
 		bodyText = gameObject.transform.FindChild("Text").gameObject.GetComponent<Text>();
 		if (textToUse != null) {
 			bodyText.text = textToUse;
+			textToUse = null;
 		}
 	}
 

@@ -92,8 +92,8 @@ public class LighteningControl : UpdateableBase {
     Delays.Forget(UpdateEndPos);
     Delays.Forget(UpdateMidPos);
     
-    DOTween.Kill(startPoint, false);
-    DOTween.Kill(endPoint, false);
+    DOTween.Kill(startPoint.transform, false);
+    DOTween.Kill(endPoint.transform, false);
     for ( int i = 1; i < 8; i++ ) {
       DOTween.Kill(positions[i - 1].transform, false);
     }

@@ -93,6 +93,7 @@ public class ParentalGate : OverlayBase {
     public void Activate()
     {
         isAndroid = true;
+        gotStartPos = false;
         Touches.Init();
         Events.Listen("event_start_multitouch", touchStart);
         Events.Listen("event_end_multitouch", touchDone);

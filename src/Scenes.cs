@@ -79,7 +79,7 @@ public static class Scenes
 		GameObject sweeper = Obj("Sweeper", null);
 		sweeper.AddComponent<Sweeper>();
 		GameObject fist = Sprite("Fist", sweeper.transform, 0, -7, 2, 2);
-		fist.AddComponent<Animator>();
+		fist.AddComponent<Animator>().AddClip(Clip("thump", 1, "SetOrderThump", "ShakeTheWorld", "SetOrderIdle"), "close");
 		Box(fist, 1, 1);
 		fist.AddComponent<Fist>();
 

@@ -38,7 +38,6 @@ public class ScreenNavigator : MonoBehaviour
 	ScreenBase backScreen;		// shown by Back
 	ScreenBase pendingScreen;	// shown when the current screen has hidden
 	bool killed;				// the kill switch is in force
-	int killFrame = -1;			// the frame of the last Die
 
 	void Awake()
 	{
@@ -106,19 +105,16 @@ public class ScreenNavigator : MonoBehaviour
 	public void Die(string message)
 	{
 		killed = true;
-		killFrame = Time.frameCount;
 		ShowScreen(killSwitchScreen);
-		// After Show, which would put back a message kept from an earlier kill.
 		killSwitchScreen.PopulateText(message);
 	}
 
 	/// <summary>
-	/// The config let the app run: a kill from an earlier config is lifted; one from this same
-	/// config (Die in this frame) stays.
+	/// The config let the app run: a kill from an earlier config is lifted.
 	/// </summary>
 	public void Safe()
 	{
-		if (!killed || killFrame == Time.frameCount)
+		if (!killed)
 		{
 			return;
 		}

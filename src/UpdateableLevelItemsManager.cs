@@ -154,6 +154,7 @@ public class UpdateableLevelItemsManager
             }
             allItems = new List<UpdateableBase>();
         }
+        SortUpdateLists();
     }
 
 

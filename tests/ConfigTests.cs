@@ -55,7 +55,7 @@ public class ConfigTests
 		Play play = new Play(null, "tests/data/kill-version").Do("wait 12");
 		Assert.True(play.Shown("KillSwitch"));
 		Assert.Equal("Please update.", play.Get<Text>("KillSwitch/Text").text);
-		Assert.Equal("https://contact.example/contact-us", Settings.contactUs);
+		Assert.DoesNotContain(play.lines, l => l.StartsWith("[log] contactUs"));
 		Assert.False(play.Shown("AccessibilityStart"));
 	}
 

@@ -16,6 +16,9 @@ public class EndlessTests
 		Assert.Equal(Vector3.zero, start.transform.position);
 		GameObject[] spawned = new GameObject[4];
 		spawned[0] = start;
+		// Every spacer but E_flatStart waits on screen: a rejected pick is taken again from the spacers.
+		foreach (GameObject s in Engine.Objects().Where(g => g.name.StartsWith("E_deadlydashmini") || g.name == "E_flatJumps(Clone)"))
+			s.transform.position = new Vector3(-150, 0, 0);
 		for (int i = 1; i < 4; i++)
 		{
 			play.Until(() => EndlessLevelManager.inst.lastSpawned != spawned[i - 1]);
@@ -23,7 +26,7 @@ public class EndlessTests
 			Assert.Equal(spawned[i - 1].transform.Find("SpawnLocation").position, spawned[i].transform.Find("FloorLocation").position);
 		}
 		// After the start a spacer, then an endless or fast one, then the spacer or slowing one that must follow it.
-		Assert.StartsWith("E_deadlydashmini", spawned[1].name);
+		Assert.Equal("E_flatStart(Clone)", spawned[1].name);
 		string[] followers = spawned[2].name.StartsWith("E_skiSlope") || spawned[2].name.StartsWith("E_boost") || spawned[2].name.StartsWith("E_level2Roller")
 			? new[] { "E_uphillTechnical", "E_deadlydash2Hard" } : new[] { "E_deadlydashmini", "E_flatJumps", "E_flatStart" };
 		Assert.Contains(followers, f => spawned[3].name.StartsWith(f));

@@ -66,6 +66,7 @@ public class LevelTests
 		play.Until(() => !Game.inst.isResetting);
 		Assert.Equal(4, Character.inst.lives);
 		Assert.InRange(Character.inst.transform.position.x, 30, 32);
+		Assert.True(Character.inst.collider2D.enabled);
 		Assert.True(lettuce.gameObject.activeSelf);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.5f), play.Get<Image>("lives_level/snail5").color);
 		Assert.Equal(Color.white, play.Get<Image>("lives_level/snail4").color);

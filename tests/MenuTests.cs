@@ -224,6 +224,10 @@ public class MenuTests
 		Assert.False(play.Shown("GameLoadingScreen") || play.Shown("IntroComic"));
 		play.Do("wait 3");
 		Assert.Equal(0, play.Count("intro1_part2"));
+		// Skipped in the second between the first voice and the next step, the comic still steps on the next time
+		string[] again = { "click PauseBtn", "wait 1", "click MainMenuBtn", "wait 1", "click No", "wait 1", "click Level1Btn" };
+		play.Do(again).Do("wait 2.5", "click SkipButton", "wait 3").Do(again).Do("wait 3.1");
+		Assert.Equal(1, play.Count("[sound] play intro1_part2"));
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the engine's animation: clips with a length and events, the legacy Animation
 // component that runs their states and fires the events by SendMessage, and an Animator that
-// only keeps its parameters and the state asked for (no state machine, nothing moves).
+// keeps its parameters and the state asked for (no state machine, nothing moves), and plays a
+// clip given for a bool parameter while that parameter is true.
 using System;
 using System.Collections.Generic;
 
@@ -239,10 +240,30 @@ namespace UnityEngine
 		}
 	}
 
-	// Keeps parameters and the state asked for; there is no state machine
-	public class Animator : Behaviour
+	// Keeps parameters and the state asked for; there is no state machine, but a clip given for a
+	// bool parameter loops, firing its events, while the parameter is true (as the state it leads to)
+	public class Animator : Behaviour, IEngineUpdate
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, AnimationClip> whileTrue = new Dictionary<string, AnimationClip>();
+		Dictionary<string, float> clipTimes = new Dictionary<string, float>();
+
+		public void AddClip(AnimationClip clip, string boolName)
+		{
+			whileTrue[boolName] = clip;
+			clipTimes[boolName] = 0;
+		}
+
+		void IEngineUpdate.EngineUpdate(float dt)
+		{
+			foreach (KeyValuePair<string, AnimationClip> c in new List<KeyValuePair<string, AnimationClip>>(whileTrue)) {
+				float from = clipTimes[c.Key], to = GetBool(c.Key) ? from + dt * speed : 0;
+				foreach (AnimationEvent e in c.Value.events)
+					if (e.time > from && e.time <= to || e.time <= to - c.Value.length)
+						gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+				clipTimes[c.Key] = to % c.Value.length;
+			}
+		}
 
 		public float speed { get; set; } = 1;
 
@@ -264,6 +285,7 @@ namespace UnityEngine
 		{
 			base.OnCloned();
 			parameters = new Dictionary<string, object>(parameters);
+			clipTimes = new Dictionary<string, float>(clipTimes);
 		}
 	}
 }
