@@ -256,7 +256,7 @@ namespace UnityEngine
 
 		void IEngineUpdate.EngineUpdate(float dt)
 		{
-			foreach (KeyValuePair<string, AnimationClip> c in new List<KeyValuePair<string, AnimationClip>>(whileTrue)) {
+			foreach (KeyValuePair<string, AnimationClip> c in whileTrue) {
 				float from = clipTimes[c.Key], to = GetBool(c.Key) ? from + dt * speed : 0;
 				foreach (AnimationEvent e in c.Value.events)
 					if (e.time > from && e.time <= to || e.time <= to - c.Value.length)
