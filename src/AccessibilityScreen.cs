@@ -15,8 +15,8 @@ public class AccessibilityScreen : ScreenBase
 		autoCycleButton = transform.FindChild("AutoCycleBtn").gameObject.GetComponent<Toggle>();
 		voiceControlButton = transform.FindChild("VoiceControlBtn").gameObject.GetComponent<Toggle>();
 		userUpdate = false;
-		voiceControlButton.isOn = Settings.audioTrigger ? true : false;
-		autoCycleButton.isOn = Settings.autoCycle ? true : false;
+		voiceControlButton.isOn = Settings.audioTrigger;
+		autoCycleButton.isOn = Settings.autoCycle;
 		userUpdate = true;
 		AddAutoCycle();
 		

@@ -129,7 +129,7 @@ public class AutoCycle : MonoBehaviour
 				}
 				else
 				{
-					((currentlySelected as Button).onClick).Invoke();
+					(currentlySelected as Button).onClick.Invoke();
 				}
 				if(currentlySelected == ScreenNavigator.inst.muteButton)
 				{

@@ -39,7 +39,7 @@ public class ButtonBase : MonoBehaviour
 	void AddEventTrigger (UnityAction<BaseEventData> action, EventTriggerType triggerType)
 	{
 		EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
-		trigger.AddListener((eventData) => { action((BaseEventData)eventData); });
+		trigger.AddListener((eventData) => { action(eventData); });
 		
 		EventTrigger.Entry entry = new EventTrigger.Entry() { callback = trigger, eventID = triggerType };
 		eventTrigger.delegates.Add(entry);

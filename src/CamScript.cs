@@ -29,7 +29,7 @@ public class CamScript : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// Only the first instance to wake becomes inst; later ones do not replace it.
-		if (!(bool)inst) {
+		if (!inst) {
 			inst = this;
 		}
 	}
@@ -67,7 +67,7 @@ public class CamScript : MonoBehaviour {
 	/// </summary>
 	public void LateUpdateLoop() {
 
-		if ((bool)Character.inst) {
+		if (Character.inst) {
 				float newZActual = transform.position.z;
 
 			if (rocketActive) {

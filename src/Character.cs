@@ -510,7 +510,7 @@ public class Character : MonoBehaviour {
 	private bool IsTouchingFront(){
 		bool touching = false;
 
-		LayerMask mask = (LayerMask)LayerMask.NameToLayer("ground");
+		LayerMask mask = LayerMask.NameToLayer("ground");
 		Vector3 pos = rigidbody2D.position+new Vector2(0,-1f);
 		RaycastHit2D[] hits2 = Physics2D.RaycastAll(pos, new Vector2(10,0), 10f, mask.value);
 		for(int i = 0; i < hits2.Length; i++){

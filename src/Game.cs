@@ -321,7 +321,7 @@ public class Game : MonoBehaviour
 	/// Loads the level.
 	/// </summary>
 	/// <param name="level">Level.</param>
-	public void GotoLevel(int level = (-1))
+	public void GotoLevel(int level = -1)
 	{
 		Delays.Forget(ClearAllSections);	// a level completed just before would clear this one
 
@@ -608,8 +608,8 @@ public class Game : MonoBehaviour
 		{
 
       
-			GameObject floor = (GameObject)section.transform.Find("FloorLocation").gameObject;
-			GameObject spawn = (GameObject)sections[sectionNumber-1].transform.Find("SpawnLocation").gameObject;
+			GameObject floor = section.transform.Find("FloorLocation").gameObject;
+			GameObject spawn = sections[sectionNumber-1].transform.Find("SpawnLocation").gameObject;
 
 			Vector3 diff = spawn.transform.position;
 			section.transform.position = diff- floor.transform.position;

@@ -38,7 +38,7 @@ public class LevelCompleteScreen : ScreenBase {
 			if (Mathf.Round(scoreDisplay) > prev) {
 				AudioController.Play("scoreCount");
 			}
-			scoreText.text = (Mathf.Round(scoreDisplay).ToString());
+			scoreText.text = Mathf.Round(scoreDisplay).ToString();
 
 			prev = Mathf.Round(scoreDisplay);
 			
@@ -72,7 +72,7 @@ public class LevelCompleteScreen : ScreenBase {
 
 		AutoCycle.inst.StartAutocycle();
 
-		CanvasGroup cg =  base.GetComponent<CanvasGroup>();
+		CanvasGroup cg = GetComponent<CanvasGroup>();
 		cg.alpha = 1;
 		// The dashes stand in for the score during the three-second pause before counting begins.
 		scoreText.text = "----";

@@ -51,7 +51,7 @@ public class MainGuiCanvas : MonoBehaviour
 		if( timeleft <= 0.0 )
 		{	
 			// display two fractional digits (f2 format)
-			float fps = (float)(accum/frames);
+			float fps = accum/frames;
 			string timeInfo = string.Format("{0:F2} FPS",fps);
 			FpsCounter.text = timeInfo;
 			

@@ -43,7 +43,7 @@ public class MovingBlockObject : UpdateableBase
             direction = 1;
         }
 
-        initialPosition = (Vector2) gameObject.transform.localPosition;
+        initialPosition = gameObject.transform.localPosition;
 
 
         targetPosition = initialPosition;
