@@ -49,8 +49,7 @@ public class EchoClient
     }
     public static void ReportCustomEvent(string eventType, string eventName)
     {
-        Dictionary<string, string> labels = null;
-        ReportCustomEvent(eventType, eventName, labels);
+        ReportCustomEvent(eventType, eventName, null);
     }
     public static void ReportCustomEvent(string eventType, string eventName, Dictionary<string, string> labels)
     {
@@ -60,8 +59,7 @@ public class EchoClient
         }
         else
         {
-            var dict = new Dictionary<string, string>{ {"language", "en-GB"} };
-            labels = dict;
+            labels = new Dictionary<string, string>{ {"language", "en-GB"} };
         }
         if (Settings.shareStats)
         {
@@ -110,8 +108,7 @@ public class EchoClient
             }
             else
             {
-                var dict = new Dictionary<string, string> { { "language", "en-GB" } };
-                labels = dict;
+                labels = new Dictionary<string, string> { { "language", "en-GB" } };
             }
             if (Application.platform == RuntimePlatform.Android)
             {

@@ -215,8 +215,7 @@ public class EndlessLevelManager{
 			featureSections = new List<GameObject>();
 			
 			for (int i = 0; i < featureSectionNames.Count; i++) {
-				string levelName = "endlessmode/" + featureSectionNames[i];
-				GameObject section = Object.Instantiate(Resources.Load(levelName)) as GameObject;
+				GameObject section = Object.Instantiate(Resources.Load("endlessmode/" + featureSectionNames[i])) as GameObject;
 				featureSections.Add(section);
 				section.SetActive(false);
 			}

@@ -175,8 +175,7 @@ public class Game : MonoBehaviour
 		}
 		for (int i = 0; i < levelTwoPrefabNames.Count; i++)
 		{
-			string s = levelTwoPrefabNames[i];
-			GameObject prefab = Resources.Load(s) as GameObject;
+			GameObject prefab = Resources.Load(levelTwoPrefabNames[i]) as GameObject;
 			level2SectionPrefabs[i] = prefab.GetComponent<LevelBase>();
 		}
 		for (int i = 0; i < levelThreePrefabNames.Count; i++)
