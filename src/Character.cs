@@ -165,12 +165,12 @@ public class Character : MonoBehaviour {
 
 	public void FlyInit(){
 		initializingFlight = true;
-		Delays.Invoke(StopInitialzingFlight, 1.5f);
+		Delays.Invoke(StopInitializingFlight, 1.5f);
 		AudioController.Play("Helicopter");
 		AudioController.Play("yippee");
 	}
 
-	private void StopInitialzingFlight() {
+	private void StopInitializingFlight() {
 		initializingFlight = false;
 	}
 

@@ -20,7 +20,7 @@ public class Game : MonoBehaviour
 	[HideInInspector]
 	public bool characterPause;							// Whether the characters movement has been paused
 	[HideInInspector]
-	public UpdateableLevelItemsManager updateManager;	// A reperence to the update manager
+	public UpdateableLevelItemsManager updateManager;	// A reference to the update manager
 	[HideInInspector]
 	public LevelBase[] level1SectionPrefabs;			// All of level 1's sections
 	[HideInInspector]

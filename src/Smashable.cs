@@ -23,10 +23,10 @@ public class Smashable : UpdateableBase
 
     void OnCollisionEnter2D(Collision2D collider)
     {
-        Invoke("SmashIUp", 0.2f);            
+        Invoke("SmashItUp", 0.2f);            
     }
 
-    void SmashIUp()
+    void SmashItUp()
     {
         Collected();
     }
